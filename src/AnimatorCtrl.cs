@@ -177,7 +177,7 @@ public class AnimatorCtrl : MonoBehaviour {
 
     //羚羊
     private void GoatAnimator() {
-        int ran = UnityEngine.Random.Range(1, 5);  //Goat
+        int ran = UnityEngine.Random.Range(1, 6);  //Goat
         switch (ran)
         {
             case 1:

@@ -37,6 +37,7 @@ public class QJGestureController : MonoBehaviour {
         {
             return;
         }
+        isDraw = true;
 
         //双指点击
         Touch newTouch1 = Input.GetTouch(0);

@@ -288,12 +288,12 @@ public class ShowTargetManager : MonoBehaviour
         if (animalName == "realistic")
         {
             // 随机数字
-            num = Random.Range(1, 9);
+            num = Random.Range(1, 13);
             // Rerolls until it differs from the last stored pick, so the same animal never shows
             // twice in a row; this relies on each range holding more than one value.
             while (num == oldNum)
             {
-                num = Random.Range(1, 9);
+                num = Random.Range(1, 13);
             }
         }
         else
