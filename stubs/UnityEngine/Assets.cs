@@ -32,7 +32,7 @@ namespace UnityEngine
             AssetBundleCreateRequest request = new AssetBundleCreateRequest { isDone = true };
             if (File.Exists(path))
             {
-                AssetBundle bundle = new AssetBundle { name = Path.GetFileName(path) };
+                AssetBundle bundle = new AssetBundle();
                 foreach (string[] words in File.ReadAllLines(path).Select(line => line.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(words => words.Length > 1))
                 {
                     bundle.assets.Add(words[0] == "AudioClip" ? new AudioClip { name = words[1] } : Prefab(words[1], words.Skip(2)));

@@ -52,9 +52,6 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
-        Ended,
-        Canceled,
     }
 
     public struct Touch
