@@ -168,14 +168,16 @@ public class UIManager : MonoBehaviour
     // 取消选择,还原选择
     public void CancelSelect()
     {
-        // Returns while the confirm prompt is open, so re-selecting the current style does not
-        // close it.
+        // Cancelling the confirm prompt puts back the style saved before it, of the two the other
+        // one; the prompt closes first, so the toggles' callbacks take the plain path below.
         if (selectConfirm.activeInHierarchy)
         {
-            return;
+            selectConfirm.SetActive(false);
+            PlayerPrefs.SetString("AnimalModel", model == AnimalModel.Cartoon ? "realistic" : "cartoon");
+            InitSelectModel();
         }
         selectConfirm.SetActive(false);
-        animalModel.SetActive(false);
+        HideAnimalModelBox();
         ScanManager.singleon.RecoverTrack();
     }
     #endregion

@@ -224,10 +224,14 @@ public partial class JobTests : IDisposable
         Assert.True(Shown("SelectConfirm"));
         Assert.Equal("realisticNoti", GameObject.Find("SelectNoti").GetComponent<Image>().sprite.name);
         Assert.Contains("AnimalModel=realistic", File.ReadAllText(prefs));
-        Do("Canvas RealisticAnimalSelect true");
-        Assert.True(Shown("SelectConfirm"));
+        Do("Canvas CancelSelect");
+        Assert.False(Shown("AnimalModel"));
+        GameObject cartoon = GameObject.Find("Canvas").GetComponent<UIManager>().cartoonAnimal;
+        Assert.True(cartoon.activeSelf && cartoon.GetComponent<Toggle>().isOn);
+        Assert.Contains("AnimalModel=cartoon", File.ReadAllText(prefs));
+        Assert.Contains("发现", Do("wait 0.1"));
 
-        Do("Canvas ConfirmClick");
+        Do("EasyAR_Startup MenuClick", "Canvas RealisticAnimalSelect true", "Canvas ConfirmClick");
         Assert.False(Shown("AnimalModel"));
         Assert.Contains("发现", Do("wait 0.1"));
         Do("CountDown CountdownOver");
