@@ -59,7 +59,7 @@ public class QJGestureController : MonoBehaviour {
         float offset = distance - oldDistance;
         // Example: fingers spread 30 pixels further this frame give a factor of 0.1, scaling by
         // 1.1; this compounds frame by frame.
-        float scaleFactor = offset / (300);
+        float scaleFactor = offset / 300;
         Vector3 localScale = gameObject.transform.localScale;
         Vector3 scale = new Vector3(localScale.x * (scaleFactor + 1), localScale.y * (scaleFactor + 1), localScale.z * (scaleFactor + 1));
 

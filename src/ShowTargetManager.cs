@@ -330,9 +330,8 @@ public class ShowTargetManager : MonoBehaviour
             findObj.transform.Rotate(new Vector3(0, 150, 0));
             // Without a gyroscope the model is also shifted 100 px left and 300 px down from
             // centre.
-            float num = 300;
             findObj.transform.position = Camera.main.ScreenToWorldPoint(
-                 new Vector3(Screen.width / 2 - 100, Screen.height / 2 - num, 15f)
+                 new Vector3(Screen.width / 2 - 100, Screen.height / 2 - 300, 15f)
                  );
         }
     }
@@ -367,9 +366,8 @@ public class ShowTargetManager : MonoBehaviour
             //为了保证再动用扫描的时候重头开始，所以需要恢复位置
             findObj.transform.Rotate(new Vector3(0, -150, 0));
             findObj.transform.Rotate(new Vector3(-90, 0, 0));
-            float num = 300;
             findObj.transform.position = Camera.main.ScreenToWorldPoint(
-                 new Vector3(Screen.width / 2 + 100, Screen.height / 2 + num, 15f)
+                 new Vector3(Screen.width / 2 + 100, Screen.height / 2 + 300, 15f)
                  );
         }
         // Restoring before Destroy follows the same order as ShowTarget's setup, reversed.
