@@ -10,15 +10,15 @@ using Xunit;
 // The engine's state is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job of the game, run through the player's own scene and commands.</summary>
-public partial class JobTests : IDisposable
+/// <summary>Each thing the game does, run through the player's own scene and commands.</summary>
+public partial class GameTests : IDisposable
 {
     private readonly TextWriter console = Console.Out;
     private readonly StringWriter output = new StringWriter();
     private readonly string prefs = Path.GetTempFileName();
     private Player player;
 
-    public JobTests() => Console.SetOut(output);
+    public GameTests() => Console.SetOut(output);
 
     public void Dispose()
     {

@@ -2,8 +2,8 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>Three slips: a pinch never marked, Goat never idling, four realistic animals never drawn.</summary>
-public partial class JobTests
+/// <summary>Rules of the shown animal: a pinch begun on it, the realistic draw, Goat's idle.</summary>
+public partial class GameTests
 {
     [Fact]
     public void APinchBegunOnTheAnimalGivesNoTrigger()
